@@ -1,0 +1,7 @@
+namespace BRARORIA.SPL.Enums
+{
+    public enum CreateStatus
+    {
+        Success = 1,
+    }
+}
