@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Text;
@@ -8,7 +9,6 @@ using System.Collections;
 using BRARORIA.SPL.Factory.Dialect;
 using BRARORIA.DBModule;
 using System.Reflection;
-using BRARORIA.DBModule.Collections;
 
 namespace BRARORIA.SPL.Factory
 {
