@@ -513,7 +513,7 @@ namespace BRARORIA.SPL.Factory
 
         public string GetSQL(string id)
         {
-            return "";
+            return SelectCommand(id);
         }
 
         #region  查询接口

@@ -24,7 +24,7 @@ namespace BRARORIA.SPL.ORM
 
             try
             {
-                int iTotal = (int)new DbSql().GetSingle(strSql);
+                int iTotal = Convert.ToInt32(new DbSql().GetSingle(strSql));
                 return iTotal;
             }
             catch (Exception e)

@@ -248,7 +248,11 @@ namespace BRARORIA.SPL.ORM
             string Value = string.Empty;
             string DataType = string.Empty;
             FieldConvert(ref Value, ref DataType, obj);
-            return "";
+            if (Value == null)
+                return "null";
+            if (DataType == "N")
+                return Value;
+            return "'" + Value.Replace("'", "''") + "'";
         }
         /// <summary>
         /// 对象属性和值的映射
