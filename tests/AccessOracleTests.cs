@@ -12,8 +12,10 @@ namespace BRARORIA.SPL.Tests
         {
             TestDb.Reset();
             Person person = TestDb.NewPerson("O'Brien", 30);
+            person.AddUser = null;
             Assert.True(new Access(person).Save());
             DataTable rows = TestDb.Rows();
+            Assert.Equal(DBNull.Value, rows.Rows[0]["AddUser"]);
             Assert.Equal("1990-05-01T08:30:00", rows.Rows[0]["Birthday"]);
             Assert.Equal("O'Brien", rows.Rows[0]["Name"]);
 
@@ -31,6 +33,8 @@ namespace BRARORIA.SPL.Tests
             Assert.True(new Oracle(person).Save());
             DataTable rows = TestDb.Rows();
             Assert.Equal("O'Brien", rows.Rows[0]["Name"]);
+            Oracle byName = new Oracle(new PersonByName());
+            Assert.Single(byName.ExecSql(byName.SelectCommand("O'Brien")).Rows);
 
             person.Guid = Convert.ToInt32(rows.Rows[0]["Guid"]);
             person.Name = "Ann";

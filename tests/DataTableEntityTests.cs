@@ -59,6 +59,7 @@ namespace BRARORIA.SPL.Tests
             Assert.Single(rows.Rows);
             Assert.Equal("Cy", rows.Rows[0]["Name"]);
             Assert.Equal(22L, Convert.ToInt64(rows.Rows[0]["Age"]));
+            Assert.Equal(DBNull.Value, rows.Rows[0]["Salary"]);
         }
     }
 }

@@ -28,6 +28,17 @@ namespace BRARORIA.SPL.Tests
 
             Assert.True(new MsSqlServer(person).Delete());
             Assert.Empty(TestDb.Rows().Rows);
+
+            Person blank = new Person();
+            blank.Name = "Cy";
+            Assert.True(new MsSqlServer(blank).Save());
+            PersonByName cy = new PersonByName();
+            cy.Name = "Cy";
+            Assert.True(new MsSqlServer(cy).Update());
+            rows = TestDb.Rows();
+            Assert.Equal(DBNull.Value, rows.Rows[0]["Birthday"]);
+            Assert.Equal(DBNull.Value, rows.Rows[0]["AddUser"]);
+            Assert.Equal(DBNull.Value, rows.Rows[0]["Age"]);
         }
 
         [Fact]

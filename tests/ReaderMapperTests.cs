@@ -32,6 +32,19 @@ namespace BRARORIA.SPL.Tests
 
             Assert.Equal(1, mapper.Delete());
             Assert.Empty(TestDb.Rows().Rows);
+
+            Employee employee = new Employee();
+            employee.Name = "Eve";
+            mapper.Obj = employee;
+            Assert.Equal(1, mapper.Add());
+            PersonByName named = new PersonByName();
+            named.Name = "Al";
+            named.Age = 41;
+            mapper.Obj = named;
+            Assert.Equal(1, mapper.Add());
+            rows = TestDb.Rows();
+            Assert.Equal("Eve", rows.Rows[0]["Name"]);
+            Assert.Equal(41L, rows.Rows[1]["Age"]);
         }
 
         [Fact]

@@ -12,10 +12,13 @@ namespace BRARORIA.SPL.Tests
         {
             TestDb.Reset();
             Assert.True(DialectFactory.instance(TestDb.NewPerson("Ann", 30)).Save());
-            Assert.True(DialectFactory.instance(TestDb.NewPerson("Bob", 40)).Save());
+            Person bob = TestDb.NewPerson("Bob", 40);
+            bob.AddUser = null;
+            Assert.True(DialectFactory.instance(bob).Save());
             DataTable rows = TestDb.Rows();
             Assert.Equal(2, rows.Rows.Count);
             Assert.Equal("Ann", rows.Rows[0]["Name"]);
+            Assert.Equal(DBNull.Value, rows.Rows[1]["AddUser"]);
             Assert.Equal(1234.5, Convert.ToDouble(rows.Rows[0]["Salary"]));
 
             Person ann = TestDb.NewPerson("Ann Lee", 31);
@@ -25,6 +28,12 @@ namespace BRARORIA.SPL.Tests
             Assert.Equal("Ann Lee", rows.Rows[0]["Name"]);
             Assert.Equal(31L, Convert.ToInt64(rows.Rows[0]["Age"]));
             Assert.Equal("Bob", rows.Rows[1]["Name"]);
+
+            PersonByName byName = new PersonByName();
+            byName.Name = "Bob";
+            byName.Age = 41;
+            Assert.True(DialectFactory.instance(byName).Update());
+            Assert.Equal(41L, Convert.ToInt64(TestDb.Rows().Rows[1]["Age"]));
 
             Assert.True(DialectFactory.instance(ann).Delete());
             rows = TestDb.Rows();
@@ -66,6 +75,8 @@ namespace BRARORIA.SPL.Tests
             DataTable bySql = dialect.ExecSql(dialect.GetSQL("1"));
             Assert.Single(bySql.Rows);
             Assert.Equal("Ann", bySql.Rows[0]["Name"]);
+            DialectFactory byName = DialectFactory.instance(new PersonByName());
+            Assert.Equal(40L, Convert.ToInt64(byName.ExecSql(byName.SelectCommand("Bob")).Rows[0]["Age"]));
         }
 
         [Fact]

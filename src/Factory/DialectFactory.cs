@@ -225,7 +225,7 @@ namespace BRARORIA.SPL.Factory
                 {
                     ResourceManager.WriteLog(e.Message, SqlComm, addUser.ToString());
                 }
-                throw new Exception("消息:" + e.Message + "/n/rSQL：" + SqlComm);
+                throw new Exception("消息:" + e.Message + "\r\nSQL：" + SqlComm);
             }
         }
 
@@ -258,7 +258,7 @@ namespace BRARORIA.SPL.Factory
                 {
                     ResourceManager.WriteLog(e.Message, InsertCom, addUser.ToString());
                 }
-                throw new Exception("消息:" + e.Message + "/n/rSQL：" + InsertCom);
+                throw new Exception("消息:" + e.Message + "\r\nSQL：" + InsertCom);
 
             }
         }
@@ -294,7 +294,7 @@ namespace BRARORIA.SPL.Factory
             }
             catch (Exception e)
             {
-                throw new Exception("消息:" + e.Message + "/n/rSQL：" + UpdateCom);
+                throw new Exception("消息:" + e.Message + "\r\nSQL：" + UpdateCom);
 
             }
         }
@@ -322,7 +322,7 @@ namespace BRARORIA.SPL.Factory
             }
             catch (Exception e)
             {
-                throw new Exception("消息:" + e.Message + "/n/rSQL：" + UpdateCom);
+                throw new Exception("消息:" + e.Message + "\r\nSQL：" + UpdateCom);
 
             }
         }
@@ -348,7 +348,7 @@ namespace BRARORIA.SPL.Factory
             }
             catch (Exception e)
             {
-                throw new Exception("消息:" + e.Message + "/n/rSQL：" + DeleteCom);
+                throw new Exception("消息:" + e.Message + "\r\nSQL：" + DeleteCom);
             }
         }
 
@@ -374,7 +374,7 @@ namespace BRARORIA.SPL.Factory
             }
             catch (Exception e)
             {
-                throw new Exception("消息:" + e.Message + "/n/rSQL：" + DeleteCom);
+                throw new Exception("消息:" + e.Message + "\r\nSQL：" + DeleteCom);
             }
         }
 

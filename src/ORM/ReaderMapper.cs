@@ -248,6 +248,8 @@ namespace BRARORIA.SPL.ORM
             string Value = string.Empty;
             string DataType = string.Empty;
             FieldConvert(ref Value, ref DataType, obj);
+            if (Value == null && obj != null)
+                Value = obj.ToString();
             if (Value == null)
                 return "null";
             if (DataType == "N")
@@ -268,7 +270,7 @@ namespace BRARORIA.SPL.ORM
                 PropertyInfo[] pis = type.GetProperties();
                 foreach (PropertyInfo pi in pis)
                 {
-                    object value = type.InvokeMember(pi.Name, BindingFlags.GetProperty | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, _obj, null);
+                    object value = type.InvokeMember(pi.Name, BindingFlags.GetProperty | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, _obj, null);
                     sortedDictionary.Add(pi.Name, value);
                 }
             }

@@ -38,7 +38,7 @@ namespace BRARORIA.SPL.ORM
             }
             else
             {
-                Type type = entity.GetType();
+                Type type = typeof(T0);
                 PropertyInfo[] propertys = type.GetProperties();
                 IList<T0> objlist = new List<T0>();
                 for (int i = 0; i < dt.Rows.Count; i++)
@@ -89,7 +89,7 @@ namespace BRARORIA.SPL.ORM
             {
                 return default(T0);
             }
-            Type type = entity.GetType();
+            Type type = typeof(T0);
             PropertyInfo[] propertys = type.GetProperties();
             T0 t = Activator.CreateInstance<T0>();//创建对象
             //遍历每一个属性

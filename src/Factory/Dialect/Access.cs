@@ -45,7 +45,11 @@ namespace BRARORIA.SPL.Factory.Dialect
                     if (i == 0)
                     {
                         names.Append("[" + enumerator.Key.ToString() + "]");
-                        if (field.cType == "DT")
+                        if (field.Field == null)
+                        {
+                            parameter.Append("null");
+                        }
+                        else if (field.cType == "DT")
                         {
                             parameter.Append("'" + ((DateTime)field.Field).ToString("s") + "'");
                         }

@@ -119,7 +119,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                         }
                         else
                         {
-                            parameter.Append("'" + obj + "'");
+                            parameter.Append(obj == null || obj is DBNull ? "null" : "'" + obj + "'");
                         }
                     }
                     else
@@ -131,7 +131,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                         }
                         else
                         {
-                            parameter.Append(",'" + obj + "'");
+                            parameter.Append(obj == null || obj is DBNull ? ",null" : ",'" + obj + "'");
                         }
                     }
                     i++;
@@ -139,7 +139,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                 //拼接尾 (Name,ID,Address) values (Will,201,黑龙江)
                 result.AppendFormat("{0}  ({1})  values  ({2}) ", tables, names, parameter);
                 //最终拼接
-                return result.ToString().Replace("'0001-01-01'", "null").Replace("'1900-01-01'", "null").Replace("[J]", "+");
+                return result.ToString().Replace("'0001-01-01 00:00'", "null").Replace("'1900-01-01 00:00'", "null").Replace("[J]", "+");
             }
             catch (Exception ex)
             {
@@ -209,7 +209,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                         }
                         else
                         {
-                            valuesUp.Append(" = '" + obj + "'");
+                            valuesUp.Append(obj == null || obj is DBNull ? " = null" : " = '" + obj + "'");
                         }
 
                     }
@@ -223,7 +223,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                         }
                         else
                         {
-                            valuesUp.Append(" = '" + obj + "'");
+                            valuesUp.Append(obj == null || obj is DBNull ? " = null" : " = '" + obj + "'");
                         }
                     }
                     i++;

@@ -121,7 +121,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             
             try
             {
-                builder.AppendFormat("update [{0}] Set {1} where {2}", GetTableName(), FieldValue, condition);
+                builder.AppendFormat("update {0} Set {1} where {2}", GetTableName(), FieldValue, condition);
                 return builder.ToString();
             }
             catch (Exception e1)
@@ -197,7 +197,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             builder.Append(" where ");
             builder.Append(GetGuid());
             builder.Append("=");
-            builder.Append("'" + id + "'");
+            builder.Append("'" + EscapeLiteral(id) + "'");
             return builder.ToString();
         }
         #endregion

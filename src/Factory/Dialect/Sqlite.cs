@@ -45,7 +45,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                     if (i == 0)
                     {
                         fields.Append("[" + enu.Key.ToString() + "]");
-                        values.Append("'" + EscapeLiteral(enu.Value) + "'");
+                        values.Append(enu.Value == null ? "null" : "'" + EscapeLiteral(enu.Value) + "'");
                     }
                     else
                     {
@@ -86,7 +86,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             tables.Remove(GetGuid());
             int i = 0;
 
-            condition.Append(GetGuid() + "= " + Globals.GetPropertyValue(Entitys, GetGuid()) + " ");
+            condition.Append(GetGuid() + "='" + EscapeLiteral(Globals.GetPropertyValue(Entitys, GetGuid())) + "' ");
 
             IDictionaryEnumerator enu = ((IDictionary)tables).GetEnumerator();
             try
@@ -209,7 +209,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             builder.Append(" where ");
             builder.Append(GetGuid());
             builder.Append("=");
-            builder.Append(id);
+            builder.Append("'" + EscapeLiteral(id) + "'");
             return builder.ToString();
         }
         #endregion
