@@ -146,13 +146,13 @@ namespace BRARORIA.SPL.Factory
         public string BuildFieldList()
         {
             StringBuilder fields = new StringBuilder();
-            SortedDictionary<string, object> tables = ReaderAutoMapper();
-            if (tables == null)
+            SortedDictionary<string, object> fieldValues = ReaderAutoMapper();
+            if (fieldValues == null)
                 return null;
 
             int i = 0;
 
-            IDictionaryEnumerator enu = ((IDictionary)tables).GetEnumerator();
+            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
             try
             {
 
@@ -416,10 +416,10 @@ namespace BRARORIA.SPL.Factory
             for (int i = 0; i < objAttrs.Length; i++)
             {
                 Attribute attr = (Attribute)objAttrs[i];
-                TableAttribute tableName = attr as TableAttribute;
-                if (null != tableName)
+                TableAttribute tableAttr = attr as TableAttribute;
+                if (null != tableAttr)
                 {
-                    return tableName.TableName;
+                    return tableAttr.TableName;
                 }
             }
             return "";
@@ -440,10 +440,10 @@ namespace BRARORIA.SPL.Factory
             for (int i = 0; i < objAttrs.Length; i++)
             {
                 Attribute attr = (Attribute)objAttrs[i];
-                TableAttribute tableName = attr as TableAttribute;
-                if (null != tableName)
+                TableAttribute tableAttr = attr as TableAttribute;
+                if (null != tableAttr)
                 {
-                    return tableName.Guid;
+                    return tableAttr.Guid;
                 }
             }
             return "";

@@ -176,10 +176,10 @@ namespace BRARORIA.SPL.ORM
 
         public string BuildXmlFile()
         {
-            string FieldName = Guid.NewGuid().ToString() + ".Xml";
-            FieldName = ConfigurationSettings.AppSettings["webroot"] + "QueryCenter\\QueryXML\\" + FieldName;
-            new DbSql().WriteToXml(SqlComm, FieldName);
-            return FieldName;
+            string FileName = Guid.NewGuid().ToString() + ".Xml";
+            FileName = ConfigurationSettings.AppSettings["webroot"] + "QueryCenter\\QueryXML\\" + FileName;
+            new DbSql().WriteToXml(SqlComm, FileName);
+            return FileName;
         }
 
 

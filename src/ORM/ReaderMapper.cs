@@ -259,10 +259,10 @@ namespace BRARORIA.SPL.ORM
         /// <summary>
         /// 对象属性和值的映射
         /// </summary>
-        /// <returns>SortedDict，以属性名为KEY,以对应的属性值为VALUE</returns>
+        /// <returns>Hashtable，以属性名为KEY,以对应的属性值为VALUE</returns>
         public Hashtable ReaderAutoMapper()
         {
-            Hashtable sortedDictionary = new Hashtable();
+            Hashtable propertyValues = new Hashtable();
             try
             {
 
@@ -271,14 +271,14 @@ namespace BRARORIA.SPL.ORM
                 foreach (PropertyInfo pi in pis)
                 {
                     object value = type.InvokeMember(pi.Name, BindingFlags.GetProperty | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance, null, _obj, null);
-                    sortedDictionary.Add(pi.Name, value);
+                    propertyValues.Add(pi.Name, value);
                 }
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return sortedDictionary;
+            return propertyValues;
         }
         /// <summary>
         /// 将对象指定的成员设置为给定的值

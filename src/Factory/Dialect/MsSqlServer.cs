@@ -32,13 +32,13 @@ namespace BRARORIA.SPL.Factory.Dialect
             StringBuilder result = new StringBuilder();
             SortedDictionary<string, object> sortedDictionaryInsert;
             bool isDataTableEntry = Entitys is BRARORIA.DBModule.DataTableBaseEntity;//数据表类的子类
-            SortedDictionary<string, object> sheetRe = new SortedDictionary<string, object>();
+            SortedDictionary<string, object> fieldTypes = new SortedDictionary<string, object>();
             #region 实例属性和值的键值对
             if (isDataTableEntry)
             {
                 sortedDictionaryInsert = ((BRARORIA.DBModule.DataTableBaseEntity)Entitys).GetFieldValueList();
-                sheetRe = ((BRARORIA.DBModule.DataTableBaseEntity)Entitys).GetFiledList();
-                if (sheetRe.ContainsKey("RecID")) { sheetRe.Remove("RecID"); }
+                fieldTypes = ((BRARORIA.DBModule.DataTableBaseEntity)Entitys).GetFiledList();
+                if (fieldTypes.ContainsKey("RecID")) { fieldTypes.Remove("RecID"); }
             }
             else
             {
@@ -158,14 +158,14 @@ namespace BRARORIA.SPL.Factory.Dialect
             StringBuilder valuesUp = new StringBuilder();
             SortedDictionary<string, object> sortedDictionary;
             bool isDataTableEntry = Entitys is BRARORIA.DBModule.DataTableBaseEntity;//数据表类的子类
-            SortedDictionary<string, object> sheetRe = new SortedDictionary<string, object>();
+            SortedDictionary<string, object> fieldTypes = new SortedDictionary<string, object>();
             #region 实例属性和值的键值对
             if (isDataTableEntry)
             {
                 sortedDictionary = ((BRARORIA.DBModule.DataTableBaseEntity)Entitys).GetFieldValueList();
-                sheetRe = ((BRARORIA.DBModule.DataTableBaseEntity)Entitys).GetFiledList();
+                fieldTypes = ((BRARORIA.DBModule.DataTableBaseEntity)Entitys).GetFiledList();
                 //移除记录编号（自增，系统）
-                if (sheetRe.ContainsKey("RecID")) { sheetRe.Remove("RecID"); }
+                if (fieldTypes.ContainsKey("RecID")) { fieldTypes.Remove("RecID"); }
             }
             else
             {

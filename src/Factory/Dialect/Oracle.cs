@@ -29,14 +29,14 @@ namespace BRARORIA.SPL.Factory.Dialect
             StringBuilder fields = new StringBuilder();
             StringBuilder values = new StringBuilder();
             StringBuilder ComSql = new StringBuilder();
-            SortedDictionary<string, object> tables = ReaderAutoMapper();
-            if (tables == null)
+            SortedDictionary<string, object> fieldValues = ReaderAutoMapper();
+            if (fieldValues == null)
                 return null;
 
-            tables.Remove(GetGuid());
+            fieldValues.Remove(GetGuid());
             int i = 0;
 
-            IDictionaryEnumerator enu = ((IDictionary)tables).GetEnumerator();
+            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
             try
             {
 
@@ -73,15 +73,15 @@ namespace BRARORIA.SPL.Factory.Dialect
             StringBuilder builder = new StringBuilder();
             StringBuilder condition = new StringBuilder();
             StringBuilder fields = new StringBuilder();
-            SortedDictionary<string, object> tables = ReaderAutoMapper();
-            if (tables == null)
+            SortedDictionary<string, object> fieldValues = ReaderAutoMapper();
+            if (fieldValues == null)
                 return null;
-            tables.Remove(GetGuid());
+            fieldValues.Remove(GetGuid());
             int i = 0;
 
             condition.Append(GetGuid() + "='" + EscapeLiteral(Globals.GetPropertyValue(Entitys, GetGuid())) + "'");
 
-            IDictionaryEnumerator enu = ((IDictionary)tables).GetEnumerator();
+            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
             try
             {
 
