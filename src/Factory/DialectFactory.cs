@@ -152,7 +152,7 @@ namespace BRARORIA.SPL.Factory
 
             int i = 0;
 
-            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
+            IDictionaryEnumerator enu = fieldValues.GetEnumerator();
             try
             {
 
@@ -415,8 +415,7 @@ namespace BRARORIA.SPL.Factory
             object[] objAttrs = type.GetCustomAttributes(true);
             for (int i = 0; i < objAttrs.Length; i++)
             {
-                Attribute attr = (Attribute)objAttrs[i];
-                TableAttribute tableAttr = attr as TableAttribute;
+                TableAttribute tableAttr = objAttrs[i] as TableAttribute;
                 if (null != tableAttr)
                 {
                     return tableAttr.TableName;
@@ -439,8 +438,7 @@ namespace BRARORIA.SPL.Factory
             object[] objAttrs = type.GetCustomAttributes(true);
             for (int i = 0; i < objAttrs.Length; i++)
             {
-                Attribute attr = (Attribute)objAttrs[i];
-                TableAttribute tableAttr = attr as TableAttribute;
+                TableAttribute tableAttr = objAttrs[i] as TableAttribute;
                 if (null != tableAttr)
                 {
                     return tableAttr.Guid;

@@ -24,8 +24,7 @@ namespace BRARORIA.SPL.ORM
 
             try
             {
-                int iTotal = Convert.ToInt32(new DbSql().GetSingle(strSql));
-                return iTotal;
+                return Convert.ToInt32(new DbSql().GetSingle(strSql));
             }
             catch (Exception e)
             {

@@ -67,10 +67,9 @@ namespace BRARORIA.SPL.ORM
         /// <returns>影响的行数</returns>
         public int Add()
         {
-            Hashtable ht = new Hashtable();
             try
             {
-                ht = ReaderAutoMapper();
+                Hashtable ht = ReaderAutoMapper();
                 return new DbSql().ExecuteSql(BuildInsertComm(ht));
             }
             catch (Exception)
@@ -85,10 +84,9 @@ namespace BRARORIA.SPL.ORM
         /// <returns></returns>
         public int Update()
         {
-            Hashtable ht = new Hashtable();
             try
             {
-                ht = ReaderAutoMapper();
+                Hashtable ht = ReaderAutoMapper();
                 return new DbSql().ExecuteSql(BuildUpdateComm(ht));
             }
             catch (Exception)
@@ -130,10 +128,9 @@ namespace BRARORIA.SPL.ORM
         /// <returns></returns>
         public string BuildInsertComm(Hashtable ht)
         {
-            Hashtable htable = ht;
             if (Guid != "")
             {
-                htable.Remove(Guid);
+                ht.Remove(Guid);
             }
             IDictionaryEnumerator ide = ht.GetEnumerator();
             string keys = string.Empty;
@@ -224,7 +221,7 @@ namespace BRARORIA.SPL.ORM
             }
             if (obj is string)
             {
-                Value = ((string)obj).ToString();
+                Value = (string)obj;
                 DataType = "C";
             }
             if (obj is decimal)

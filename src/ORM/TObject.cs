@@ -115,8 +115,7 @@ namespace BRARORIA.SPL.ORM
         }
         private DataTable GetDataBySqlComm()
         {
-             DbSql dbsql=new DbSql();
-            return dbsql.ExecuteQuery(SqlComm);
+            return new DbSql().ExecuteQuery(SqlComm);
         }
         public string SqlComm
         {

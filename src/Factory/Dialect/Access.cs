@@ -34,9 +34,8 @@ namespace BRARORIA.SPL.Factory.Dialect
             sortedDictionaryInsert.Remove(GetGuid());
             //生成拼接
             int i = 0;
-            IDictionaryEnumerator enumerator = (IDictionaryEnumerator)sortedDictionaryInsert.GetEnumerator();
+            IDictionaryEnumerator enumerator = sortedDictionaryInsert.GetEnumerator();
             BRARORIA.Common.ClassField field;
-            DateTime ct;
             try
             {
                 while (enumerator.MoveNext())
@@ -69,8 +68,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                         {
                             if (field.cType == "DT")
                             {
-                                ct = (DateTime)field.Field;
-                                parameter.Append(",'" + ct.ToString("s") + "'");
+                                parameter.Append(",'" + ((DateTime)field.Field).ToString("s") + "'");
                             }
                             else
                             {
@@ -110,7 +108,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             int i = 0;
             #endregion
             condition.Append(GetGuid() + "= " + ToKeyLiteral(BRARORIA.Common.Globals.GetPropertyValue(Entitys, GetGuid())) + " ");//主键条件的值
-            IDictionaryEnumerator enumerator = (IDictionaryEnumerator)sortedDictionaryUpdate.GetEnumerator();//要修饰的键值对的字段和值
+            IDictionaryEnumerator enumerator = sortedDictionaryUpdate.GetEnumerator();//要修饰的键值对的字段和值
             try
             {
                 while (enumerator.MoveNext())
@@ -219,8 +217,7 @@ namespace BRARORIA.SPL.Factory.Dialect
         public override string SelectCommand(string id)
         {
             StringBuilder select = new StringBuilder("");
-            string s = SelectAllCommand();
-            select.Append(s + " ");
+            select.Append(SelectAllCommand() + " ");
             select.Append(" where ");
             select.Append(GetGuid());
             select.Append("=");

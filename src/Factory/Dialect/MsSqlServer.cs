@@ -73,7 +73,7 @@ namespace BRARORIA.SPL.Factory.Dialect
                 }
             }
             string guidKey = GetGuid();
-            if (GetProgertyType(guidKey) == Guid.NewGuid().GetType())//如果实例的字段是UUID类型
+            if (GetProgertyType(guidKey) == typeof(Guid))//如果实例的字段是UUID类型
             {
                 Guid? guId = (Guid?)GetPropertyValue(guidKey);
                 if (guId == Guid.Empty || guId == null)
@@ -96,7 +96,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             }
             //生成拼接
             int i = 0;
-            IDictionaryEnumerator enumerator = (IDictionaryEnumerator)sortedDictionaryInsert.GetEnumerator();
+            IDictionaryEnumerator enumerator = sortedDictionaryInsert.GetEnumerator();
             try
             {
                 while (enumerator.MoveNext())
@@ -187,7 +187,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             {
                 condition.Append(GetGuid() + "='" + EscapeLiteral(Globals.GetPropertyValue(Entitys, GetGuid())) + "'");//主键条件的值
             }
-            IDictionaryEnumerator enumerator = (IDictionaryEnumerator)sortedDictionary.GetEnumerator();//要修饰的键值对的字段和值
+            IDictionaryEnumerator enumerator = sortedDictionary.GetEnumerator();//要修饰的键值对的字段和值
             try
             {
                 while (enumerator.MoveNext())
@@ -270,8 +270,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             deletes.Append(" = '");
             if (Entitys is BRARORIA.DBModule.DataTableBaseEntity)
             {
-                string newStr = ((BRARORIA.DBModule.DataTableBaseEntity)Entitys).TableGuidKey.ToString();
-                deletes.Append(EscapeLiteral(newStr));
+                deletes.Append(EscapeLiteral(((BRARORIA.DBModule.DataTableBaseEntity)Entitys).TableGuidKey.ToString()));
             }
             else
             {
@@ -327,8 +326,7 @@ namespace BRARORIA.SPL.Factory.Dialect
         public override string SelectCommand(string id)
         {
             StringBuilder select = new StringBuilder("");
-            string s = SelectAllCommand();
-            select.Append(s + " ");
+            select.Append(SelectAllCommand() + " ");
             select.Append(" where ");
             select.Append(GetGuid());
             select.Append("=");

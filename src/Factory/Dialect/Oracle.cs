@@ -36,7 +36,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             fieldValues.Remove(GetGuid());
             int i = 0;
 
-            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
+            IDictionaryEnumerator enu = fieldValues.GetEnumerator();
             try
             {
 
@@ -81,7 +81,7 @@ namespace BRARORIA.SPL.Factory.Dialect
 
             condition.Append(GetGuid() + "='" + EscapeLiteral(Globals.GetPropertyValue(Entitys, GetGuid())) + "'");
 
-            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
+            IDictionaryEnumerator enu = fieldValues.GetEnumerator();
             try
             {
 
@@ -192,8 +192,7 @@ namespace BRARORIA.SPL.Factory.Dialect
         public override string SelectCommand(string id)
         {
             StringBuilder builder = new StringBuilder("");
-            string SelectAll = SelectAllCommand();
-            builder.Append(SelectAll + " ");
+            builder.Append(SelectAllCommand() + " ");
             builder.Append(" where ");
             builder.Append(GetGuid());
             builder.Append("=");

@@ -36,7 +36,7 @@ namespace BRARORIA.SPL.Factory.Dialect
             fieldValues.Remove(GetGuid());
             int i = 0;
 
-            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
+            IDictionaryEnumerator enu = fieldValues.GetEnumerator();
             try
             {
 
@@ -88,7 +88,7 @@ namespace BRARORIA.SPL.Factory.Dialect
 
             condition.Append(GetGuid() + "='" + EscapeLiteral(Globals.GetPropertyValue(Entitys, GetGuid())) + "' ");
 
-            IDictionaryEnumerator enu = ((IDictionary)fieldValues).GetEnumerator();
+            IDictionaryEnumerator enu = fieldValues.GetEnumerator();
             try
             {
 
@@ -204,8 +204,7 @@ namespace BRARORIA.SPL.Factory.Dialect
         public override string SelectCommand(string id)
         {
             StringBuilder builder = new StringBuilder("");
-            string SelectAll = SelectAllCommand();
-            builder.Append(SelectAll + " ");
+            builder.Append(SelectAllCommand() + " ");
             builder.Append(" where ");
             builder.Append(GetGuid());
             builder.Append("=");
